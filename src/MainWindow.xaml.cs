@@ -15,6 +15,14 @@ namespace RepetierConnectionTest
     /// </summary>
     public partial class MainWindow : Window, INotifyPropertyChanged
     {
+        #region Constructor
+        public MainWindow()
+        {
+            InitializeComponent();
+            DataContext = this;
+        }
+        #endregion
+
         #region Properties
         public event PropertyChangedEventHandler PropertyChanged;
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)

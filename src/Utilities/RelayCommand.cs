@@ -5,6 +5,19 @@ namespace RepetierConnectionTest.Utilities
 {
     public partial class RelayCommand : ICommand
     {
+        #region Fields
+        readonly Action<object> _execute;
+        readonly Predicate<object> _canExecute;
+        #endregion
+
+        #region Constructors
+        public RelayCommand(Action<object> execute, Predicate<object> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+        #endregion
+
         #region Methods
         [System.Diagnostics.DebuggerStepThrough]
         public bool CanExecute(object parameter) => _canExecute is null || _canExecute(parameter);
