@@ -73,7 +73,7 @@ namespace TelmeNia
         public override string ToString()
         {
             string text = $"{BaseAddress}: {(_connected == true ? "connected" : "not connected")}";
-            return _connected != true && _lastError != null ? $"{text} ({_lastError.Message})" : text;
+            return _lastError != null ? $"{text} ({_lastError.Message})" : text;
         }
         #endregion
     }
