@@ -144,8 +144,8 @@ namespace RepetierConnectionTest
                          }
                          catch (Exception exc)
                          {
-                             // Constructor or connect failures show their message, but the Result
-                             // assignment after the finally block still runs and replaces it.
+                             // Constructor or connect failures show their message; after a connect
+                             // failure the Result assignment after the finally block replaces it.
                              Result = exc.Message;
                          }
                          finally
@@ -153,7 +153,7 @@ namespace RepetierConnectionTest
                              IsConnecting = false;
 
                          }
-                         Result = _server.ToString();
+                         if (_server != null) Result = _server.ToString();
                      },
                      (object commandParameter) =>
                      {
@@ -176,9 +176,10 @@ namespace RepetierConnectionTest
                 return openInBrowserCommand ??= new RelayCommand(
                      (object commandParameter) =>
                      {
-                         // Any address containing "http" is opened exactly as typed, so its scheme
-                         // and port are used as given and SecureConnection and Port are ignored.
-                         if (!string.IsNullOrEmpty(ServerAddress) && ServerAddress.Contains("http"))
+                         // An address that starts with an http or https scheme is opened exactly as
+                         // typed, so its scheme and port are used as given and SecureConnection and
+                         // Port are ignored.
+                         if (!string.IsNullOrEmpty(ServerAddress) && (ServerAddress.StartsWith("http://") || ServerAddress.StartsWith("https://")))
                          {
                              ProcessStartInfo processStartInfo = new(ServerAddress) { UseShellExecute = true, };
                              Process.Start(processStartInfo);
