@@ -108,8 +108,8 @@ namespace RepetierConnectionTest
         #endregion
 
         #region Commands
-        System.Windows.Input.ICommand connectCommand;
-        public System.Windows.Input.ICommand ConnectCommand
+        ICommand connectCommand;
+        public ICommand ConnectCommand
         {
             get
             {
