@@ -121,17 +121,17 @@ namespace RepetierConnectionTest
                          // Raised before any network work so the view can show progress while the
                          // connection attempt runs.
                          IsConnecting = true;
-                         TelmeNia.RepetierServerPro _server = null;
+                         TelmeNia.RepetierServerPro server = null;
                          try
                          {
-                             _server = new TelmeNia.RepetierServerPro(ServerAddress, Port, ApiKey, SecureConnection);
-                             _server.OnConnectionChanged += (object sender, TelmeNia.RepetierServerPro.ConnectionChangedEventArgs e) =>
+                             server = new TelmeNia.RepetierServerPro(ServerAddress, Port, ApiKey, SecureConnection);
+                             server.OnConnectionChanged += (object sender, TelmeNia.RepetierServerPro.ConnectionChangedEventArgs e) =>
                              {
                                  // A null Connected counts as offline; only an explicit true shows
                                  // "Connected".
                                  Result = !e.Connected.HasValue || e.Connected == false ? "Offline" : "Connected";
                              };
-                             _server.OnError += (sender, e) =>
+                             server.OnError += (sender, e) =>
                              {
                                  // Error events without an exception leave the current Result
                                  // unchanged.
@@ -140,7 +140,7 @@ namespace RepetierConnectionTest
                              };
                              // ConfigureAwait(false) lets the continuation, including the finally
                              // block and the later Result assignment, run off the UI thread.
-                             await _server.ConnectAsync().ConfigureAwait(false);
+                             await server.ConnectAsync().ConfigureAwait(false);
                          }
                          catch (Exception exc)
                          {
@@ -153,7 +153,7 @@ namespace RepetierConnectionTest
                              IsConnecting = false;
 
                          }
-                         if (_server != null) Result = _server.ToString();
+                         if (server != null) Result = server.ToString();
                      },
                      (object commandParameter) =>
                      {
